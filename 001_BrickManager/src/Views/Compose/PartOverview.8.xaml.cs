@@ -1,0 +1,97 @@
+using BrickManager.Services;
+using Models.Rebrickable;
+using Models.ViewModels;
+using Syncfusion.XForms.TabView;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BrickManager.Views.Compose
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PartOverview : ContentPage
+    {
+        private DataTemplate CreateSortByPopupTemplate()
+        {
+            // The factory runs each time the popup builds its content, so every call creates fresh
+            // controls and bindings.
+            return new DataTemplate(() =>
+            {
+                var popupContent = new StackLayout
+                {
+                    Orientation = StackOrientation.Vertical,
+                    Padding = new Thickness(25)
+                };
+
+                var colorRow = new StackLayout { Orientation = StackOrientation.Horizontal };
+
+                var colorRadioButton = new RadioButton
+                {
+                    Text = "Last edited",
+                    CommandParameter = "Color"
+                };
+                // This relative path, unlike the command bindings, resolves against whatever
+                // BindingContext the popup content gets.
+                colorRadioButton.SetBinding(RadioButton.IsCheckedProperty, "IsRadioButtonColorChecked");
+                // Binding to the page itself reaches the page's BindingContext, whatever
+                // BindingContext the popup content inherits, so this command comes from the page's
+                // view model.
+                colorRadioButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.PopupSortByAcceptCommand", source: this));
+                colorRow.Children.Add(colorRadioButton);
+
+                var colorLabel = new Label
+                {
+                    VerticalOptions = LayoutOptions.Center,
+                    Text = "Color"
+                };
+                // The label tap sends the same parameter through the same command, so tapping the
+                // text acts like choosing the radio button.
+                var colorTap = new TapGestureRecognizer { CommandParameter = "Color" };
+                colorTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.PopupSortByAcceptCommand", source: this));
+                colorLabel.GestureRecognizers.Add(colorTap);
+                colorRow.Children.Add(colorLabel);
+
+                popupContent.Children.Add(colorRow);
+
+                var partNameRow = new StackLayout { Orientation = StackOrientation.Horizontal };
+
+                // This button has no text of its own; the label next to it carries the visible
+                // caption and is tappable too.
+                var partNameRadioButton = new RadioButton { CommandParameter = "PartName" };
+                partNameRadioButton.SetBinding(RadioButton.IsCheckedProperty, "IsRadioButtonPartNameChecked");
+                partNameRadioButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.PopupSortByAcceptCommand", source: this));
+                partNameRow.Children.Add(partNameRadioButton);
+
+                var partNameLabel = new Label
+                {
+                    VerticalOptions = LayoutOptions.Center,
+                    Text = "Brick name"
+                };
+                var partNameTap = new TapGestureRecognizer { CommandParameter = "PartName" };
+                partNameTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.PopupSortByAcceptCommand", source: this));
+                partNameLabel.GestureRecognizers.Add(partNameTap);
+                partNameRow.Children.Add(partNameLabel);
+
+                popupContent.Children.Add(partNameRow);
+
+                var reverseSortLabel = new Label
+                {
+                    Text = "Reverse sort order",
+                    Padding = new Thickness(0, 10, 0, 0),
+                    FontSize = 20
+                };
+                // A dynamic resource, so the link colour follows later changes to that resource
+                // key.
+                reverseSortLabel.SetDynamicResource(Label.TextColorProperty, "ColorTextLinkText");
+                var reverseSortTap = new TapGestureRecognizer();
+                // A relative path, so the command is looked up on the popup content's
+                // BindingContext, not through the page.
+                reverseSortTap.SetBinding(TapGestureRecognizer.CommandProperty, "ReverseSortOrderCommand");
+                reverseSortLabel.GestureRecognizers.Add(reverseSortTap);
+                popupContent.Children.Add(reverseSortLabel);
+
+                return popupContent;
+            });
+        }
+    }
+}
