@@ -45,6 +45,15 @@ namespace Rebrickable.Api.Reponses
         public External_Ids2 External_Ids { get; set; } = new External_Ids2();
     }
 
+    public class Color
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string Rgb { get; set; }
+        public bool Is_Trans { get; set; }
+        public External_Ids External_Ids { get; set; } = new External_Ids();
+    }
+
     public class External_Ids
     {
         public BrickLink BrickLink { get; set; } = new BrickLink();

@@ -11,7 +11,7 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Syncfusion.XForms.TabView;
-using BrickManager.Models;
+using Models;
 
 namespace BrickManager.ViewModels.Catalog
 {

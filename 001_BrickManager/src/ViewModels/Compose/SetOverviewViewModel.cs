@@ -1,4 +1,4 @@
-using BrickManager.Models;
+using Models;
 using BrickManager.Services;
 using Newtonsoft.Json;
 using System;

@@ -7,7 +7,7 @@ using System;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using BrickManager.Models;
+using Models;
 using BrickManager.Configuration;
 
 namespace BrickManager.ViewModels.Compose

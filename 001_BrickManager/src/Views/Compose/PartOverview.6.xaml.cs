@@ -88,11 +88,11 @@ namespace BrickManager.Views.Compose
             });
 
             // SelectionMode None keeps rows from taking selection, so ticking a color is left to
-            // each item's own controls from CreateColorItemView.
+            // each item's own controls from ColorItemTemplate.
             var colorsView = new CollectionView
             {
                 SelectionMode = SelectionMode.None,
-                ItemTemplate = new DataTemplate(CreateColorItemView)
+                ItemTemplate = new DataTemplate(new ColorFilterTemplates.ColorItemTemplate().LoadDataTemplate)
             };
             // ItemsSource, like the ALL and NONE commands, binds by name against the inherited
             // BindingContext, so PartColors must exist on whatever context the popup content

@@ -1,6 +1,4 @@
 using BrickManager.Services;
-using Models.Rebrickable;
-using Models.ViewModels;
 using Syncfusion.XForms.TabView;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -8,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrickManager.Views.Compose
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PartOverview : ContentPage
     {
         private DataTemplate CreateSortByPopupTemplate()
@@ -25,18 +22,10 @@ namespace BrickManager.Views.Compose
 
                 var colorRow = new StackLayout { Orientation = StackOrientation.Horizontal };
 
-                var colorRadioButton = new RadioButton
-                {
-                    Text = "Last edited",
-                    CommandParameter = "Color"
-                };
+                var colorRadioButton = new RadioButton();
                 // This relative path, unlike the command bindings, resolves against whatever
                 // BindingContext the popup content gets.
                 colorRadioButton.SetBinding(RadioButton.IsCheckedProperty, "IsRadioButtonColorChecked");
-                // Binding to the page itself reaches the page's BindingContext, whatever
-                // BindingContext the popup content inherits, so this command comes from the page's
-                // view model.
-                colorRadioButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.PopupSortByAcceptCommand", source: this));
                 colorRow.Children.Add(colorRadioButton);
 
                 var colorLabel = new Label
@@ -44,8 +33,9 @@ namespace BrickManager.Views.Compose
                     VerticalOptions = LayoutOptions.Center,
                     Text = "Color"
                 };
-                // The label tap sends the same parameter through the same command, so tapping the
-                // text acts like choosing the radio button.
+                // Binding to the page itself reaches the page's BindingContext, whatever
+                // BindingContext the popup content inherits, so this command comes from the page's
+                // view model.
                 var colorTap = new TapGestureRecognizer { CommandParameter = "Color" };
                 colorTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.PopupSortByAcceptCommand", source: this));
                 colorLabel.GestureRecognizers.Add(colorTap);
@@ -57,9 +47,8 @@ namespace BrickManager.Views.Compose
 
                 // This button has no text of its own; the label next to it carries the visible
                 // caption and is tappable too.
-                var partNameRadioButton = new RadioButton { CommandParameter = "PartName" };
+                var partNameRadioButton = new RadioButton();
                 partNameRadioButton.SetBinding(RadioButton.IsCheckedProperty, "IsRadioButtonPartNameChecked");
-                partNameRadioButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.PopupSortByAcceptCommand", source: this));
                 partNameRow.Children.Add(partNameRadioButton);
 
                 var partNameLabel = new Label

@@ -21,6 +21,12 @@ namespace BrickManager.Views.Compose
             var height = DeviceDisplay.MainDisplayInfo.Height / DeviceDisplay.MainDisplayInfo.Density;
             var widthRequest = width - 40;
 
+            popupHelp.PopupView.HeaderTemplate = new DataTemplate(CreateTipsHeader);
+            popupColorFilter.PopupView.HeaderTemplate = new DataTemplate(CreateColorPopupHeaderView);
+            popupColorFilter.PopupView.ContentTemplate = new DataTemplate(CreateColorPopupContentView);
+            popupSortBy.PopupView.HeaderTemplate = new DataTemplate(new SortHeaderTemplate().LoadDataTemplate);
+            popupSortBy.PopupView.ContentTemplate = CreateSortByPopupTemplate();
+
             popupHelp.PopupView.WidthRequest = widthRequest;
             popupColorFilter.PopupView.WidthRequest = widthRequest;
             popupColorFilter.PopupView.HeightRequest = height * 0.7;

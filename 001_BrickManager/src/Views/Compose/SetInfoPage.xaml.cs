@@ -1,5 +1,3 @@
-using BrickManager.Core.ViewModels;
-using Models.Rebrickable;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
-namespace BrickManager.ViewModels
+namespace Models
 {
     /// <summary>
     /// Base class that raises PropertyChanged only when a property's stored value actually changes.
     /// </summary>
-    public class BaseViewModel2 : INotifyPropertyChanged
+    public class BaseViewModel : INotifyPropertyChanged
     {
         string title = string.Empty;
         public string Title
