@@ -17,7 +17,7 @@ namespace Rebrickable.Api
     /// </summary>
     public class RebrickableApiClient
     {
-        private const string BASE_URL = @"https://rebrickable.com/api/v3/lego";
+        private static string BASE_URL => Environment.GetEnvironmentVariable("REBRICKABLE_BASE_URL") ?? @"https://rebrickable.com/api/v3/lego";
         private const string API_KEY = @"YOUR_REBRICKABLE_API_KEY";
 
         public static async Task<GetSetResponse> GetSetBySetNumber(string setNumber)

@@ -69,7 +69,20 @@ namespace Host
             public string GetHash(string input) => throw new NotSupportedException();
             public string GetMD5Hash(string input) => throw new NotSupportedException();
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => throw new NotSupportedException();
-            public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+            public IIsolatedStorageFile GetUserStoreForApplication() => new NoImageCache();
+        }
+
+        /// <summary>
+        /// No renderer loads images here, so the image cache stays empty.
+        /// </summary>
+        class NoImageCache : IIsolatedStorageFile
+        {
+            public Task CreateDirectoryAsync(string path) => Task.CompletedTask;
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(true);
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(false);
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => throw new NotSupportedException();
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => throw new NotSupportedException();
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => throw new NotSupportedException();
         }
 
         class SystemResourcesProvider : ISystemResourcesProvider

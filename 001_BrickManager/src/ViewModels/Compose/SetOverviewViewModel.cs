@@ -185,7 +185,8 @@ namespace BrickManager.ViewModels.Compose
             var setList = string.Join(",", sets);
             Preferences.Set("ComposeAllSets", setList);
 
-            // Removes the row from the visible list directly; _setsAll is not changed here.
+            // Removes the set from _setsAll too, so a later search or sort does not bring it back.
+            _setsAll.Remove(setInfo);
             int j = 0;
             foreach (var letter in Sets)
             {
