@@ -15,7 +15,6 @@ namespace BrickManager.Behaviors
         public static readonly BindableProperty EventNameProperty = BindableProperty.Create(nameof(EventName), typeof(string), typeof(EventToCommandBehavior));
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(EventToCommandBehavior));
 
-        private View _view;
         private EventInfo _eventInfo;
         private Delegate _handler;
 
@@ -34,7 +33,6 @@ namespace BrickManager.Behaviors
         protected override void OnAttachedTo(View bindable)
         {
             base.OnAttachedTo(bindable);
-            _view = bindable;
             BindingContext = bindable.BindingContext;
             bindable.BindingContextChanged += OnViewBindingContextChanged;
 
@@ -47,13 +45,12 @@ namespace BrickManager.Behaviors
         {
             _eventInfo.RemoveEventHandler(bindable, _handler);
             bindable.BindingContextChanged -= OnViewBindingContextChanged;
-            _view = null;
             base.OnDetachingFrom(bindable);
         }
 
         private void OnViewBindingContextChanged(object sender, EventArgs e)
         {
-            BindingContext = _view.BindingContext;
+            BindingContext = ((View)sender).BindingContext;
         }
 
         private void OnEvent(object sender, object eventArgs)
