@@ -176,6 +176,8 @@ namespace BrickManager.Tests
             var imagePage = await WaitForPage<Views.General.ShowImage>();
             var imageViewModel = (ViewModels.General.ShowImageViewModel)imagePage.BindingContext;
             Assert.Equal(("Brick 2 x 4", "Red", "300121"), (imageViewModel.Name, imageViewModel.Color, imageViewModel.ElementId));
+            var image = Find<Image>(imagePage, i => true);
+            Assert.Equal("https://img.catalogue.example/parts/3001.png", Assert.IsType<UriImageSource>(image.Source).Uri.AbsoluteUri);
 
             Tap("300121");
             Assert.Equal("300121", await Clipboard.GetTextAsync());

@@ -54,6 +54,24 @@ namespace BrickManager.Tests
         }
 
         [Fact]
+        public async Task StartCollecting_StaysOnTheSetInfoPageWhenThePartsCannotBeFetched()
+        {
+            await FindSet("10220");
+            var setInfoPage = CurrentPage;
+            Connectivity.NetworkAccess = NetworkAccess.None;
+            Tap("CONTINUE");
+
+            await WaitForAlert("No internet");
+            Assert.Same(setInfoPage, CurrentPage);
+            Assert.False(Preferences.ContainsKey("ComposeSet10220-1") || Preferences.ContainsKey("ComposeSetInfo10220-1"));
+            Assert.False(Preferences.ContainsKey("ComposeAllSets"));
+
+            Connectivity.NetworkAccess = NetworkAccess.Internet;
+            Tap("CONTINUE");
+            await WaitForPage<PartOverview>();
+        }
+
+        [Fact]
         public async Task PartsPage_ShowsTheTipsOnlyTheFirstTime()
         {
             await CollectSet("10220");

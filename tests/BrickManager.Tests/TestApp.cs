@@ -98,9 +98,9 @@ namespace BrickManager.Tests
         }
 
         /// <summary>
-        /// Looks the set up and starts collecting it, from Home through the intro.
+        /// Looks the set up from Home through the intro, up to its set info page.
         /// </summary>
-        public static async Task CollectSet(string number)
+        public static async Task FindSet(string number)
         {
             Tap("Set composer");
             await WaitForPage<Views.Compose.IntroPage>();
@@ -109,6 +109,14 @@ namespace BrickManager.Tests
             Find<Entry>(CurrentPage, e => true).Text = number;
             Tap("FIND");
             await WaitForPage<Views.Compose.SetInfoPage>();
+        }
+
+        /// <summary>
+        /// Looks the set up and starts collecting it.
+        /// </summary>
+        public static async Task CollectSet(string number)
+        {
+            await FindSet(number);
             Tap("CONTINUE");
             await WaitForPage<Views.Compose.PartOverview>();
         }

@@ -55,7 +55,11 @@ namespace BrickManager.ViewModels.Compose
         /// </summary>
         private async void OnContinueCommand()
         {
-            await GetSetFromApi();
+            // If nothing was stored, stay on this page; the client has already told the user why.
+            if (!await GetSetFromApi())
+            {
+                return;
+            }
 
             // The user has added a set so update the sets list
             MessagingCenter.Send<object>(this, "UpdateSetsEvent");
@@ -68,18 +72,17 @@ namespace BrickManager.ViewModels.Compose
             await Shell.Current.GoToAsync($"compose/collectSetParts?setNumber={_setInfo.Number}");
         }
 
-        private async Task GetSetFromApi()
+        private async Task<bool> GetSetFromApi()
         {
             UserDialogs.Instance.ShowLoading("Getting parts, please wait...", MaskType.Black);
 
             var list = await Rebrickable.Api.RebrickableApiClient.GetPartListBySetNumber(_setNumber ?? "");
 
-            // If no part list comes back, nothing is stored. The caller still goes on to navigate
-            // afterwards.
+            // If no part list comes back, nothing is stored and the caller stays on this page.
             if (list == null)
             {
                 UserDialogs.Instance.HideLoading();
-                return;
+                return false;
             }
 
             var parts = _mapper.Map<List<PartSetInfo>>(list.Results);
@@ -112,6 +115,7 @@ namespace BrickManager.ViewModels.Compose
                 allSets = _setInfo.Number;
             }
             Preferences.Set("ComposeAllSets", allSets);
+            return true;
         }
     }
 }

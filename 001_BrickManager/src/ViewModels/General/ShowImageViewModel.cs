@@ -43,7 +43,7 @@ namespace BrickManager.ViewModels.General
 
                     if (!string.IsNullOrEmpty(url))
                     {
-                        _imageUrl = url.Replace(":/", "://");
+                        _imageUrl = url.Contains("://") ? url : url.Replace(":/", "://");
                     }
                 }
                 OnPropertyChanged(nameof(ImageUrl));
