@@ -22,7 +22,7 @@ namespace Rebrickable.Api
 
         public static async Task<GetSetResponse> GetSetBySetNumber(string setNumber)
         {
-            var result = await GetResponse(GetSetBySetNumberUrl(setNumber));
+            using var result = await GetResponse(GetSetBySetNumberUrl(setNumber));
 
             if (result is null)
             {
@@ -45,7 +45,7 @@ namespace Rebrickable.Api
 
         public static async Task<GetAlternativeBuildsResponse> GetAlternativeBuildsBySetNumber(string setNumber)
         {
-            var result = await GetResponse(GetAlternativeSetsBySetNumber(setNumber));
+            using var result = await GetResponse(GetAlternativeSetsBySetNumber(setNumber));
 
             if (result is null)
             {
@@ -62,7 +62,7 @@ namespace Rebrickable.Api
 
         public static async Task<GetPartsBySetResponse> GetPartListBySetNumber(string setNumber)
         {
-            var result = await GetResponse(GetPartsBySetUrl(setNumber));
+            using var result = await GetResponse(GetPartsBySetUrl(setNumber));
 
             if (result is null)
             {
@@ -80,7 +80,7 @@ namespace Rebrickable.Api
 
         public static async Task<GetMinifigsBySetResponse> GetMinifigsBySetNUmber(string setNumber)
         {
-            var result = await GetResponse(GetMinifigsBySetUrl(setNumber));
+            using var result = await GetResponse(GetMinifigsBySetUrl(setNumber));
 
             if (result is null)
             {
@@ -122,9 +122,9 @@ namespace Rebrickable.Api
 
         static HttpClient GetClient()
         {
-            // A new client is built per request and never disposed. The trailing slash on
-            // BaseAddress keeps "/lego" when relative paths like "sets/..." are resolved; without
-            // it that segment would be replaced.
+            // A new client is built per request and disposed once it has answered. The trailing
+            // slash on BaseAddress keeps "/lego" when relative paths like "sets/..." are resolved;
+            // without it that segment would be replaced.
             var client = new HttpClient
             {
                 BaseAddress = new Uri(BASE_URL + "/"),
@@ -147,7 +147,7 @@ namespace Rebrickable.Api
                 return null;
             }
 
-            var api = GetClient();
+            using var api = GetClient();
 
             try
             {

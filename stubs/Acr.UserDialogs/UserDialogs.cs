@@ -1,6 +1,6 @@
 // Stand-in for Acr.UserDialogs (not served here). Only the members Brick Manager calls. Alerts and
-// the loading text are written to the console and the alerts kept; a confirm is the user's tap,
-// answered by ConfirmAnswer (OK unless the host or a test says No).
+// the loading text are written to the console and kept, the loading text until it is hidden; a
+// confirm is the user's tap, answered by ConfirmAnswer (OK unless the host or a test says No).
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -24,11 +24,15 @@ namespace Acr.UserDialogs
         public static List<string> Alerts { get; } = new List<string>();
         public static bool ConfirmAnswer { get; set; } = true;
 
-        public void ShowLoading(string title = null, MaskType? maskType = null) => Console.WriteLine("[loading] " + title);
+        public static string Loading { get; private set; }
 
-        public void HideLoading()
+        public void ShowLoading(string title = null, MaskType? maskType = null)
         {
+            Loading = title;
+            Console.WriteLine("[loading] " + title);
         }
+
+        public void HideLoading() => Loading = null;
 
         public Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null)
         {

@@ -95,7 +95,11 @@ namespace BrickManager.Tests
         [Fact]
         public async Task StartCollecting_StoresTheSortedPartsWithoutSpares()
         {
+            var loadingWhenStored = "";
+            MessagingCenter.Subscribe<object>(this, "UpdateSetsEvent", _ => loadingWhenStored = UserDialogs.Loading);
             await CollectSet("10220");
+            MessagingCenter.Unsubscribe<object>(this, "UpdateSetsEvent");
+            Assert.Null(loadingWhenStored);
 
             var parts = JsonConvert.DeserializeObject<Models.Set>(Preferences.Get("ComposeSet10220-1", "")).Parts;
             Assert.Equal(new[] { "Red Brick 2 x 4", "Tan Tile 1 x 2", "Trans-Clear Window 1 x 4 x 3", "White Brick 2 x 4", "White Plate 1 x 2" },
@@ -214,6 +218,7 @@ namespace BrickManager.Tests
             Assert.DoesNotContain("<Color>5</Color>", xml);
             Assert.Contains("<ItemID>3069b</ItemID>\n    <Color>19</Color>\n    <MinQty>3</MinQty>", xml.Replace("\r", ""));
             Assert.Contains("<ItemID>3001b</ItemID>\n    <Color>1</Color>\n    <MinQty>5</MinQty>", xml.Replace("\r", ""));
+            Assert.Contains("<ItemID>60594</ItemID>", xml);
             Tap("COPY TO CLIPBOARD");
             Assert.Equal(xml, await Clipboard.GetTextAsync());
             Assert.Single(Plugin.Toast.CrossToastPopUp.Shown);

@@ -98,7 +98,7 @@ namespace BrickManager.Tests
         }
 
         [Fact]
-        public async Task SetsInProgress_KeepsASetWhenDeleteIsDeniedAndAlertsWhenItsPartsAreMissing()
+        public async Task SetsInProgress_KeepsASetWhenDeleteIsDeniedAndAlertsWhenItsPartsAreMissingOrOpensThemEmptyWhenNull()
         {
             await CollectSet("10220");
             await Shell.Current.GoToAsync("compose/collectSetOverview");
@@ -113,6 +113,13 @@ namespace BrickManager.Tests
             setsViewModel.SetSelectedCommand.Execute(setsViewModel.Sets[0]);
             Assert.Equal("Error getting set data.", UserDialogs.Alerts.Single());
             Assert.IsType<SetOverviewPage>(CurrentPage);
+
+            Preferences.Set("ComposeSet10220-1", "{\"Parts\":null}");
+            setsViewModel.SetSelectedCommand.Execute(setsViewModel.Sets[0]);
+            var partsViewModel = (PartOverviewViewModel)(await WaitForPage<PartOverview>()).BindingContext;
+            Assert.Empty(partsViewModel.PartsFiltered);
+            partsViewModel.ExportMissingPiecesCommand.Execute(null);
+            Assert.Equal("<Inventory>\n</Inventory>\n", ((MissingPiecesViewModel)(await WaitForPage<MissingPiecesPage>()).BindingContext).Xml.Replace("\r", ""));
         }
     }
 }

@@ -37,7 +37,7 @@ namespace BrickManager.ViewModels.Compose
 
             var setJson = Preferences.Get($"ComposeSet{_setNumber}", "");
             // Only Parts is taken from the stored set; _set keeps its other fields.
-            _set.Parts = JsonConvert.DeserializeObject<Set>(setJson).Parts;
+            _set.Parts = JsonConvert.DeserializeObject<Set>(setJson).Parts ?? new List<PartSetInfo>();
 
             // Completed parts are dropped, so only parts still missing go into the inventory.
             _set.Parts = _set.Parts.Where(p => !p.IsCompleted).ToList();
@@ -129,9 +129,8 @@ namespace BrickManager.ViewModels.Compose
                 var availableBrickLinkExtIds = (part.Color.External_Ids?.BrickLink?.Ext_Ids ?? new List<int>());
                 var colorId = availableBrickLinkExtIds.Count > 0 ? availableBrickLinkExtIds[0] : part.Color.Id;
 
-                // Unlike the colour lookup, this has no null guard, so a part without External_Ids
-                // or a BrickLink entry throws here.
-                var elementId = part.Part.External_Ids.BrickLink.Count > 0 ? part.Part.External_Ids.BrickLink[0] : part.Part.Number;
+                // Falls back to the part number when no marketplace part IDs are listed.
+                var elementId = part.Part.External_Ids?.BrickLink?.Count > 0 ? part.Part.External_Ids.BrickLink[0] : part.Part.Number;
 
                 sb.AppendLine("  <Item>");
                 sb.AppendLine("    <ItemType>P</ItemType>");

@@ -25,7 +25,7 @@ namespace BrickManager.ViewModels.Compose
         private SetInfo _setInfo = new SetInfo();
         private ObservableCollection<PartSetInfo> _partsFiltered;
         private ObservableCollection<PartColor> _partColors;
-        private bool _reverseSortOrder = false;
+        private bool _reverseSortOrder = Preferences.Get("SortReversedParts", false);
         private bool _doShowIncompleteParts = false;
         private bool _isColorFilterPopupOpen = false;
         private bool _isSortByPopupOpen = false;
@@ -82,7 +82,7 @@ namespace BrickManager.ViewModels.Compose
             var tempSet = JsonConvert.DeserializeObject<Set>(setJson);
 
             // Only the parts are copied, so Set keeps the Number assigned in the SetNumber setter.
-            Set.Parts = tempSet.Parts;
+            Set.Parts = tempSet.Parts ?? new List<PartSetInfo>();
             PartsFiltered = new ObservableCollection<PartSetInfo>(Set.Parts);
 
             var sortField = Preferences.Get("SortFieldParts", "Color");
@@ -321,7 +321,7 @@ namespace BrickManager.ViewModels.Compose
             }
             try
             {
-                var urlParameters = $"general/showPartImage?imageUrl={Uri.EscapeUriString(part.Part.ImageUrl)}&name={part.Part.Name}&elementId={part.ElementId}&color={part.Color.NameDisplay}";
+                var urlParameters = $"general/showPartImage?imageUrl={Uri.EscapeDataString(part.Part.ImageUrl)}&name={Uri.EscapeDataString(part.Part.Name)}&elementId={part.ElementId}&color={Uri.EscapeDataString(part.Color.NameDisplay)}";
                 await Shell.Current.GoToAsync(urlParameters);
             }
             catch (Exception)
@@ -348,6 +348,7 @@ namespace BrickManager.ViewModels.Compose
         private void OnPopupAcceptCommand()
         {
             ApplyFilters();
+            ApplySorting(Preferences.Get("SortFieldParts", "Color"));
         }
 
         /// <summary>

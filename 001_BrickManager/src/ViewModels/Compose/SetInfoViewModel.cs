@@ -115,6 +115,8 @@ namespace BrickManager.ViewModels.Compose
                 allSets = _setInfo.Number;
             }
             Preferences.Set("ComposeAllSets", allSets);
+
+            UserDialogs.Instance.HideLoading();
             return true;
         }
     }
