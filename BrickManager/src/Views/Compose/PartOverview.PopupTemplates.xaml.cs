@@ -1,4 +1,3 @@
-using BrickManager.ViewModels.Compose;
 using Xamarin.Forms;
 
 namespace BrickManager.Views.Compose
@@ -28,23 +27,23 @@ namespace BrickManager.Views.Compose
                     boxView.VerticalOptions = LayoutOptions.Center;
                     boxView.Margin = new Thickness(6, 2, 0, 0);
                     boxView.SetBinding(BoxView.ColorProperty, new Binding("Rgb"));
-                    Label label = new Label();
-                    label.SetBinding(Label.TextProperty, new Binding("Name"));
-                    label.VerticalTextAlignment = TextAlignment.Center;
-                    Label label2 = new Label();
-                    label2.VerticalTextAlignment = TextAlignment.Center;
+                    Label nameLabel = new Label();
+                    nameLabel.SetBinding(Label.TextProperty, new Binding("Name"));
+                    nameLabel.VerticalTextAlignment = TextAlignment.Center;
+                    Label countLabel = new Label();
+                    countLabel.VerticalTextAlignment = TextAlignment.Center;
                     // CountDisplay is rendered as HTML, so the bound string may carry markup
                     // rather than plain text.
-                    label2.TextType = TextType.Html;
-                    label2.SetBinding(Label.TextProperty, new Binding("CountDisplay"));
+                    countLabel.TextType = TextType.Html;
+                    countLabel.SetBinding(Label.TextProperty, new Binding("CountDisplay"));
                     StackLayout stackLayout = new StackLayout();
                     stackLayout.Orientation = StackOrientation.Horizontal;
                     // Children appear in insertion order, so the swatch sits after the name and
                     // before the count, not next to the checkbox.
                     stackLayout.Children.Add(checkBox);
-                    stackLayout.Children.Add(label);
+                    stackLayout.Children.Add(nameLabel);
                     stackLayout.Children.Add(boxView);
-                    stackLayout.Children.Add(label2);
+                    stackLayout.Children.Add(countLabel);
                     return stackLayout;
                 }
             }
@@ -65,8 +64,8 @@ namespace BrickManager.Views.Compose
                 label.FontFamily = "AssistantBold";
                 label.SetDynamicResource(VisualElement.BackgroundColorProperty, "ColorFilterBackground");
                 label.FontSize = 24;
-                label.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center");
-                label.VerticalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center");
+                label.HorizontalTextAlignment = TextAlignment.Center;
+                label.VerticalTextAlignment = TextAlignment.Center;
                 return label;
             }
         }

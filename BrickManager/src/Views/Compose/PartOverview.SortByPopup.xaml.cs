@@ -1,8 +1,4 @@
-using BrickManager.Services;
-using Syncfusion.XForms.TabView;
-using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace BrickManager.Views.Compose
 {

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace BrickManager.Views.Compose
 {
@@ -11,20 +10,15 @@ namespace BrickManager.Views.Compose
         /// </summary>
         private Label CreateTipsHeader()
         {
-            DynamicResourceExtension headerTextColor = new DynamicResourceExtension();
-            headerTextColor.Key = "ColorPopupHeaderText";
             Label tipsLabel = new Label();
             tipsLabel.Text = "Tips";
-            tipsLabel.SetDynamicResource(Label.TextColorProperty, headerTextColor.Key);
+            tipsLabel.SetDynamicResource(Label.TextColorProperty, "ColorPopupHeaderText");
             tipsLabel.FontFamily = "AssistantBold";
-            DynamicResourceExtension headerBackground = new DynamicResourceExtension();
-            headerBackground.Key = "ColorFilterBackground";
-            tipsLabel.SetDynamicResource(VisualElement.BackgroundColorProperty, headerBackground.Key);
-            // Parses "24" through FontSizeConverter, the same path XAML attributes take.
-            tipsLabel.FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("24");
+            tipsLabel.SetDynamicResource(VisualElement.BackgroundColorProperty, "ColorFilterBackground");
+            tipsLabel.FontSize = 24;
             // Both axes centred so the text sits in the middle of the coloured background.
-            tipsLabel.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center");
-            tipsLabel.VerticalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center");
+            tipsLabel.HorizontalTextAlignment = TextAlignment.Center;
+            tipsLabel.VerticalTextAlignment = TextAlignment.Center;
             return tipsLabel;
         }
     }
