@@ -1,7 +1,7 @@
 namespace Models
 {
     /// <summary>
-    /// Wraps a single BrickLink object whose ids are integers, unlike External_Ids2.
+    /// Wraps a single BrickLink object whose ids are integers, unlike PartExternal_Ids.
     /// </summary>
     public class External_Ids
     {

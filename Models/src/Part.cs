@@ -5,6 +5,6 @@ namespace Models
         public string Number { get; set; }
         public string Name { get; set; }
         public string ImageUrl { get; set; }
-        public External_Ids2 External_Ids { get; set; } = new External_Ids2();
+        public PartExternal_Ids External_Ids { get; set; } = new PartExternal_Ids();
     }
 }

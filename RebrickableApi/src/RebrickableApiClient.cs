@@ -45,7 +45,7 @@ namespace Rebrickable.Api
 
         public static async Task<GetAlternativeBuildsResponse> GetAlternativeBuildsBySetNumber(string setNumber)
         {
-            using var result = await GetResponse(GetAlternativeSetsBySetNumber(setNumber));
+            using var result = await GetResponse(GetAlternativeSetsBySetUrl(setNumber));
 
             if (result is null)
             {
@@ -172,7 +172,7 @@ namespace Rebrickable.Api
             return $"sets/{setNumber}/parts?key={API_KEY}&page_size=1000&inc_minifig_parts=1&inc_color_details=1";
         }
 
-        static string GetAlternativeSetsBySetNumber(string setNumber)
+        static string GetAlternativeSetsBySetUrl(string setNumber)
         {
             return $"sets/{setNumber}/alternates?key={API_KEY}";
         }

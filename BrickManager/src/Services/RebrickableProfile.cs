@@ -26,7 +26,7 @@ namespace BrickManager.Services
             CreateMap<Rebrickable.Api.Reponses.Part, Models.Part>()
                 .ForMember(d => d.Number, o => o.MapFrom(s => s.Part_Num))
                 .ForMember(d => d.ImageUrl, o => o.MapFrom(s => s.Part_img_url));
-            CreateMap<Rebrickable.Api.Reponses.External_Ids2, Models.External_Ids2>();
+            CreateMap<Rebrickable.Api.Reponses.PartExternal_Ids, Models.PartExternal_Ids>();
             CreateMap<Rebrickable.Api.Reponses.Color, Models.Color>()
                 .ForMember(d => d.IsTransparent, o => o.MapFrom(s => s.Is_Trans));
             CreateMap<Rebrickable.Api.Reponses.External_Ids, Models.External_Ids>();

@@ -39,10 +39,10 @@ namespace Rebrickable.Api.Reponses
         public string Part_url { get; set; }
         public string Part_img_url { get; set; }
         /// <summary>
-        /// Uses External_Ids2, whose BrickLink holds strings; External_Ids with integer ids is not
+        /// Uses PartExternal_Ids, whose BrickLink holds strings; External_Ids with integer ids is not
         /// referenced by Part.
         /// </summary>
-        public External_Ids2 External_Ids { get; set; } = new External_Ids2();
+        public PartExternal_Ids External_Ids { get; set; } = new PartExternal_Ids();
     }
 
     public class Color
@@ -64,7 +64,7 @@ namespace Rebrickable.Api.Reponses
         public List<int> Ext_Ids { get; set; } = new List<int>();
     }
 
-    public class External_Ids2
+    public class PartExternal_Ids
     {
         public List<string> BrickLink { get; set; } = new List<string>();
     }

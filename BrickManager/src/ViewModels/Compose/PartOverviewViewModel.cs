@@ -93,12 +93,12 @@ namespace BrickManager.ViewModels.Compose
             // parts is listed before one on 3.
             var colors = Set.Parts
                 .GroupBy(part => part.Color.Id)
-                .Select(t1 => new PartColor
+                .Select(colorGroup => new PartColor
                 {
-                    Id = t1.First().Color.Id,
-                    Name = t1.First().Color.Name,
-                    Rgb = (Color)Xamarin.Forms.Color.FromHex(t1.First().Color.Rgb),
-                    Count = t1.Count()
+                    Id = colorGroup.First().Color.Id,
+                    Name = colorGroup.First().Color.Name,
+                    Rgb = Xamarin.Forms.Color.FromHex(colorGroup.First().Color.Rgb),
+                    Count = colorGroup.Count()
 
                 }).OrderByDescending(o => o.Count)
                 .ThenBy(o => o.Name)

@@ -41,8 +41,7 @@ namespace BrickManager.ViewModels.Compose
             // "ComposeAllSets" is a comma-separated list of set numbers; empty entries are
             // dropped, so an unset preference gives no sets.
             var allSets = Preferences.Get("ComposeAllSets", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-            System.Collections.Generic.List<string> sets = new System.Collections.Generic.List<string>(allSets);
-            foreach (string setNumberComplete in sets)
+            foreach (string setNumberComplete in allSets)
             {
                 var setInfo = JsonConvert.DeserializeObject<SetInfo>(Preferences.Get("ComposeSetInfo" + setNumberComplete, ""));
                 // Sets whose info preference is missing are skipped here, unlike in UpdateSets.
@@ -188,9 +187,9 @@ namespace BrickManager.ViewModels.Compose
             // Removes the set from _setsAll too, so a later search or sort does not bring it back.
             _setsAll.Remove(setInfo);
             int j = 0;
-            foreach (var letter in Sets)
+            foreach (var set in Sets)
             {
-                if (letter.Number == setInfo.Number)
+                if (set.Number == setInfo.Number)
                 {
                     break;
                 }

@@ -70,13 +70,13 @@ namespace BrickManager.ViewModels.General
             var setList = setsInPreferences.Split(',', System.StringSplitOptions.RemoveEmptyEntries);
             foreach (var setNumber in setList)
             {
-                var json1 = Preferences.Get($"ComposeSetInfo{setNumber}", "");
-                sb.AppendLine("ComposeSetInfo1: " + json1);
+                var setInfoJson = Preferences.Get($"ComposeSetInfo{setNumber}", "");
+                sb.AppendLine("ComposeSetInfo1: " + setInfoJson);
 
                 // Keys with the "-1" suffix are also included; a key that is missing is written
                 // with an empty value.
-                var json2 = Preferences.Get($"ComposeSetInfo{setNumber}-1", "");
-                sb.AppendLine("ComposeSetInfo2-1: " + json2);
+                var suffixedSetInfoJson = Preferences.Get($"ComposeSetInfo{setNumber}-1", "");
+                sb.AppendLine("ComposeSetInfo2-1: " + suffixedSetInfoJson);
 
             }
 
@@ -85,11 +85,11 @@ namespace BrickManager.ViewModels.General
             // A second pass so that every info record comes before every set record in the output.
             foreach (var setNumber in setList)
             {
-                var json3 = Preferences.Get($"ComposeSet{setNumber}", "");
-                sb.AppendLine("ComposeSet1: " + json3);
+                var setJson = Preferences.Get($"ComposeSet{setNumber}", "");
+                sb.AppendLine("ComposeSet1: " + setJson);
 
-                var json4 = Preferences.Get($"ComposeSet{setNumber}-1", "");
-                sb.AppendLine("ComposeSet2-1: " + json4);
+                var suffixedSetJson = Preferences.Get($"ComposeSet{setNumber}-1", "");
+                sb.AppendLine("ComposeSet2-1: " + suffixedSetJson);
             }
 
             try

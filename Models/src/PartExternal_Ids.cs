@@ -6,7 +6,7 @@ namespace Models
     /// Same BrickLink name as External_Ids, but here the ids are strings, initialised to an empty
     /// list.
     /// </summary>
-    public class External_Ids2
+    public class PartExternal_Ids
     {
         public List<string> BrickLink { get; set; } = new List<string>();
     }
